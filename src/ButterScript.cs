@@ -44,7 +44,7 @@ public class ButterScript :
                     t1.position = v;
                 }
 
-                if (((Component) this.transform).localScale.y == 0)
+                if (this.transform.localScale.y == 0)
                 {
                     this.done = true;
                 }

@@ -2532,6 +2532,9 @@ public class CharacterScript : MonoBehaviour
             trig.GetComponent<TutorialObject>().show = false;
     }
 
+    // Death codes that callers name: a squashing trap is the crush death.
+    public static class Cause { public const int squashed = 4; }
+
     /// <summary>
     /// Only the first call counts. Later calls just clear inTree. Each type sets its own reload
     /// delay, and only once loading is done.
