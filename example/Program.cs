@@ -36,6 +36,8 @@ public static class Host
         }
         Engine.Reset();
         Scenes.Register();
+        // The game's first scene holds the GlobalConstant that every other scene reads, so it comes first.
+        if (scene != "load") Engine.Load("load");
         Engine.Load(scene);
         return Status();
     }
@@ -52,11 +54,18 @@ public static class Host
             else if (w == "left" || w == "right") Input.axes["Horizontal"] = w == "left" ? -1 : 1;
             else if (w == "up" || w == "down") Input.axes["Vertical"] = w == "down" ? -1 : 1;
             else if (w == "key" && i + 1 < words.Length) Input.held.Add("key " + words[++i]);
+            else if (w == "mouse" && i + 2 < words.Length)
+            {
+                Input.mousePosition = new Vector3(float.Parse(words[++i]), float.Parse(words[++i]), 0);
+                Input.held.Add("mouse 0");
+            }
             else if (buttons.TryGetValue(w, out var b)) Input.held.Add(b);
         }
         for (var f = 0; f < frames && !Engine.quit; f++)
             Engine.Step();
+        // The line's inputs are let go before the next line, so that its inputs are pressed anew.
         Input.held.Clear();
+        Input.EndFrame();
         Input.axes.Clear();
         return Status();
     }
@@ -86,7 +95,7 @@ public static class Host
         if (ControlScript.paused && pause)
         {
             var texts = pause.GetComponentsInChildren<TextMesh>().Where(t => t.GetComponent<MeshRenderer>() is MeshRenderer r && r.enabled && t.color.a > 0.1f);
-            s += $" | paused, tile {pause.selected}: " + string.Join(", ", texts.Select(t => t.text));
+            s += $" | paused, tile {pause.selected}: " + string.Join(", ", texts.Select(t => t.text.Replace("\n", " ")));
         }
         return s;
     }

@@ -23,7 +23,7 @@ public class AnimateSprite :
         // Length-1.
         if (this.randomSprite)
         {
-            ((SpriteRenderer) this.GetComponent(typeof(SpriteRenderer))).sprite = sprites[Mathf.FloorToInt((float) UnityEngine.Random.Range((float) 0, (float) sprites.Length - 0.01f))];
+            ((SpriteRenderer) this.GetComponent(typeof(SpriteRenderer))).sprite = sprites[this.spriteIndex = Mathf.FloorToInt((float) UnityEngine.Random.Range((float) 0, (float) sprites.Length - 0.01f))];
         }
     }
 

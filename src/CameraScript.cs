@@ -42,6 +42,27 @@ public class CameraScript : MonoBehaviour
 		if (sun) sunStartPos = sun.localPosition;
 	}
 
+	void Update ()
+	{
+		delta = ControlScript.delta;
+		// Eases toward the target, held inside the mapping zone border; z is kept from the camera.
+		if (target) {
+			xLerp = Mathf.Clamp01(delta*0.005f);
+			yLerp = Mathf.Clamp01(delta*0.005f);
+			transform.position = new Vector3 (Mathf.Lerp(transform.position.x, Mathf.Clamp(target.position.x, xMin, xMax), xLerp), Mathf.Lerp(transform.position.y, Mathf.Clamp(target.position.y, yMin, yMax), yLerp), transform.position.z);
+		}
+		// The cheat's keys typed in order turn mirror mode on, and again off; a wrong key starts over.
+		if (mirrorCheatString != null && mirrorCheatString.Length > 0 && Input.anyKeyDown) {
+			if (Input.GetKeyDown(mirrorCheatString[mirrorCheat])) mirrorCheat++;
+			else mirrorCheat = Input.GetKeyDown(mirrorCheatString[0]) ? 1 : 0;
+			if (mirrorCheat == mirrorCheatString.Length) {
+				mirrorCheat = 0;
+				mirrored = !ConstantScript.mirrorMode;
+				ConstantScript.mirrorMode = mirrored;
+			}
+		}
+	}
+
 	public void CharnelCutsceneExit ()
 	{
 		//called by message from the charnel house cutscene master

@@ -518,7 +518,7 @@ public class CharacterScript : MonoBehaviour
                 sprint = false;
         }
         else
-            sprint = horInput != 0 && (Input.GetButton("Sprint") && !ConstantScript.autoWalk || !Input.GetButton("Sprint") && ConstantScript.autoWalk)
+            sprint = horInput != 0 && (Input.GetButton("Sprint") && ConstantScript.autoWalk || !Input.GetButton("Sprint") && !ConstantScript.autoWalk)
             ;
         // breathSpeed decays slowly toward a floor set by the current state: 0.3 plain,
         // 0.4/0.5/0.7 for burn 1/2/3 (1 if on fire), and 0.2/0.1 for water 1/2. At water 3 it is

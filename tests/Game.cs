@@ -13,6 +13,7 @@ public abstract class Game : IDisposable
     protected Game()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
+        Engine.Reset();
         UnityEngine.Random.seed = 1;
     }
 
