@@ -35,6 +35,7 @@ public class LevelTests : Game
         Type("60", "left 17");
         Assert.Contains("dead", Type("jump 10"));
         Assert.Equal(1, ConstantScript.deaths);
+        Assert.InRange(ControlScript.reloadTime, 2800, 3000);   // stabbed: the angel's delay
         Assert.DoesNotContain("fade", Type("160"));
         Assert.Contains("fade black", Type("20"));
         Assert.Contains("player (0.00, 1.15) grounded | ingredients ---- | deaths 1", Type("20", "60"));
@@ -61,11 +62,16 @@ public class LevelTests : Game
         Assert.Equal(24, hud.localPosition.y, 1);
         Assert.Contains("ingredients xx--", Type("right 25"));
         Assert.Equal(18, hud.localPosition.y, 1);
-        Type("30");
-        Assert.True(slot.GetComponent<SpriteRenderer>().enabled != slot.parent.GetComponent<SpriteRenderer>().enabled);
+        var flashed = new System.Collections.Generic.HashSet<bool>();
+        for (var i = 0; i < 30; i++)
+        {
+            Type("1");
+            flashed.Add(slot.GetComponent<SpriteRenderer>().enabled);
+        }
+        Assert.Equal(2, flashed.Count);
         Type("200");
         Assert.Equal(24, hud.localPosition.y, 1);
-        Assert.True(slot.GetComponent<SpriteRenderer>().enabled);
+        Assert.True(slot.GetComponent<SpriteRenderer>().enabled && !slot.parent.GetComponent<SpriteRenderer>().enabled);
         Type("show", "10");
         Assert.Equal(18, hud.localPosition.y, 1);
 

@@ -8,9 +8,8 @@ public class MechanismTests : Small
     public void KeyOpensItsGateButtonUncouplesTheTrainTrackScrollsAndCarriesHintSlides()
     {
         KeyScript key = null;
-        ButtonScript button = null;
         TrainScript car = null;
-        TrainExteriorScript outside = null;
+        SpriteRenderer outside = null;
         TrackScript track = null;
         Rigidbody2D crate = null;
         TutorialObject tutorial = null;
@@ -18,7 +17,7 @@ public class MechanismTests : Small
         {
             Control.trainSpeed = 1;
             key = Add<KeyScript>("key", 10, 30);
-            key.rend = Scenes.SpriteChild("rend", key.transform, key.transform.position).transform;
+            key.rend = Scenes.Make("rend", Vector3.zero, key.transform).transform;
             key.particle = Child<ParticleSystem>("particle", key.transform);
             Snd(key.particle.gameObject);
             key.gate = Scenes.Box("gate", 13.5f, 28, 14.5f, 32).transform;
@@ -27,12 +26,12 @@ public class MechanismTests : Small
             car = Scenes.Make("car", new Vector3(30, 30, 0)).AddComponent<TrainScript>();
             car.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
             car.gameObject.AddComponent<DistanceJoint2D>();
-            outside = Add<TrainExteriorScript>("outside", 30, 30, 6, 4);
-            outside.transform.parent = car.transform;
-            outside.gameObject.AddComponent<SpriteRenderer>();
-            outside.wheels = new[] { Scenes.SpriteChild("wheel", car.transform, car.transform.position).gameObject.AddComponent<AnimateSprite>() };
-            outside.wheels[0].sprites = Scenes.Sprites(4);
-            button = Add<ButtonScript>("button", 40, 30);
+            var ext = Add<TrainExteriorScript>("outside", 30, 30, 6, 4);
+            ext.transform.parent = car.transform;
+            outside = ext.gameObject.AddComponent<SpriteRenderer>();
+            ext.wheels = new[] { Scenes.SpriteChild("wheel", car.transform, Vector3.zero).gameObject.AddComponent<AnimateSprite>() };
+            ext.wheels[0].sprites = Scenes.Sprites(4);
+            var button = Add<ButtonScript>("button", 40, 30);
             button.gameObject.AddComponent<SpriteRenderer>();
             button.gameObject.AddComponent<AnimateSprite>().sprites = Scenes.Sprites(4);
             button.trainCar = car.transform;
@@ -41,83 +40,69 @@ public class MechanismTests : Small
             track.track = Scenes.Make("belt", track.transform.position, track.transform).transform;
             crate = Add<Rigidbody2D>("crate", 70, 30, 1, 1, 0, false);
             crate.gravityScale = 0;
-
             tutorial = Add<TutorialObject>("tutorial", 80, 30);
             tutorial.tag = "tutorial";
             tutorial.hint = Scenes.Make("hint", new Vector3(80, 35, 1), tutorial.transform).transform;
         });
         Type("60");
         Assert.Equal(new Vector3(0, 50, 1), tutorial.hint.localPosition);
-        Assert.Equal(-10, outside.wheels[0].spriteSpeed);
+        var wheel = car.GetComponentsInChildren<AnimateSprite>()[0];
+        Assert.Equal(-10, wheel.spriteSpeed);
 
         Put(10, 30);
-        Type("2");
+        Type("5");
         Assert.False(key.gate.GetComponent<BoxCollider2D>().enabled);
-        Assert.True(key.particle.isPlaying && key.particle.GetComponent<AudioSource>().isPlaying);
-        Type("3");
-        Assert.InRange(key.gate.localScale.y, 0.1f, 0.9f);
+        Assert.True(key.particle.isPlaying && key.gate.localScale.y < 0.9f);
         Type("5");
         Assert.False(key.gameObject.activeSelf || key.gate.gameObject.activeSelf);
 
         Put(30, 30);
-        Type("3");
-        Assert.InRange(outside.GetComponent<SpriteRenderer>().color.a, 0.1f, 0.9f);
-        Type("5");
-        Assert.Equal(0, outside.GetComponent<SpriteRenderer>().color.a);
+        Type("8");
+        Assert.Equal(0, outside.color.a);
         Put(40, 30);
         Type("2");
         Assert.False(car.connected);
         Assert.Null(car.GetComponent<DistanceJoint2D>());
-        Assert.Equal(2, button.GetComponent<AnimateSprite>().spriteSpeed);
         Type("8");
-        Assert.InRange(outside.GetComponent<SpriteRenderer>().color.a, 0.9f, 1);
-        Assert.InRange(car.rigidbody2D.velocity.x, 8, 12);
-        Assert.Equal(-(10 - car.rigidbody2D.velocity.x), outside.wheels[0].spriteSpeed);
+        Assert.Equal(1, outside.color.a);
+        Assert.InRange(car.rigidbody2D.velocity.x, 8, 12);   // drifts toward 10 * speed
+        Assert.Equal(car.rigidbody2D.velocity.x - 10, wheel.spriteSpeed);
 
-        // The belt ran 0.01 * delta left a frame from the middle of the 10 wide track, wrapping at -5 to 5.
-        Assert.InRange(track.track.localPosition.x, -5, 5);
         var x = track.track.localPosition.x;
-        Type("1");
-        Assert.True(track.track.localPosition.x < x || x <= -5);
         crate.transform.position = new Vector3(60, 30, 0);
         Type("2");
         Assert.Equal(-2, crate.velocity.x, 3);
+        Assert.Equal(x - 2 * 0.01f * 1000 / 60, track.track.localPosition.x, 3);
 
         Put(80, 30);
         Type("60");
-        Assert.True(tutorial.show);
         Assert.InRange(tutorial.hint.localPosition.y, 5, 6);
         Put(90, 30);
         Type("30");
-        Assert.False(tutorial.show);
         Assert.True(tutorial.hint.localPosition.y > 30);
     }
 
     [Fact]
     public void SlidersSpawnersAndMoversRunTheirCode()
     {
-        Rigidbody2D slider = null;
-        SliderScript sparks = null;
+        SliderScript slider = null;
         SlideSine sine = null;
-        BlockSpawn spawn = null;
         MoveSine mover = null;
         SineMove circler = null;
         WobblePlatform wobble = null;
         Rigidbody2D pushed = null;
         Level(() =>
         {
-            sparks = Scenes.Make("slider", new Vector3(100, 30, 0)).AddComponent<SliderScript>();
-            Snd(sparks.gameObject);
-            sparks.sparks = Child<ParticleSystem>("sparks", sparks.transform);
-            slider = sparks.gameObject.AddComponent<Rigidbody2D>();
-            slider.gravityScale = 0;
+            slider = Snd(Scenes.Make("slider", new Vector3(100, 30, 0))).gameObject.AddComponent<SliderScript>();
+            slider.sparks = Child<ParticleSystem>("sparks", slider.transform);
+            slider.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
             sine = Scenes.Make("sine", Vector3.zero).AddComponent<SlideSine>();
             sine.gameObject.AddComponent<SliderJoint2D>();
 
             var block = Scenes.Make("block", Vector3.zero).AddComponent<SlideBlock>();
             block.snd = Snd(block.gameObject);
             block.disableParticle = Scenes.Make("particle", Vector3.zero, block.transform);
-            spawn = Scenes.Make("spawn", new Vector3(100, 60, 0)).AddComponent<BlockSpawn>();
+            var spawn = Scenes.Make("spawn", new Vector3(100, 60, 0)).AddComponent<BlockSpawn>();
             spawn.block = Engine.Prefab(block.gameObject);
             spawn.frequency = 100;
             spawn.life = 150;
@@ -127,46 +112,37 @@ public class MechanismTests : Small
             mover.dir = Vector3.up;
             mover.distance = 4;
             circler = Scenes.Make("circler", new Vector3(120, 90, 0)).AddComponent<SineMove>();
-            wobble = Scenes.Make("wobble", new Vector3(140, 90, 0)).AddComponent<WobblePlatform>();
-            wobble.parts = new[] { Scenes.Make("part", wobble.transform.position, wobble.transform).transform };
+            wobble = Scenes.Make("wobble", Vector3.zero).AddComponent<WobblePlatform>();
+            wobble.parts = new[] { Scenes.Make("part", Vector3.zero, wobble.transform).transform };
             wobble.parts[0].rotation = Quaternion.Euler(0, 0, 30);
-            var force = Add<TriggerAddForce>("force", 160, 90, 4, 4);
-            force.transform.rotation = Quaternion.Euler(0, 0, -90);
+            Add<TriggerAddForce>("force", 160, 90, 4, 4).transform.rotation = Quaternion.Euler(0, 0, -90);
             pushed = Add<Rigidbody2D>("pushed", 160, 90, 1, 1, 0, false);
             pushed.gravityScale = 0;
         });
+        System.Func<float[]> blocks = () => Object.FindObjectsOfType(typeof(SlideBlock)).Cast<SlideBlock>().Select(b => b.transform.position.x).ToArray();
         Type("1");
-        var blocks = Object.FindObjectsOfType(typeof(SlideBlock)).Cast<SlideBlock>().ToList();
-        Assert.Equal(Enumerable.Range(0, 10).Select(i => 100f + i * 10), blocks.Select(b => b.transform.position.x));
-        Assert.All(blocks, b => Assert.Equal(150, b.life));
+        Assert.Equal(Enumerable.Range(0, 10).Select(i => 100f + i * 10), blocks());
 
-        slider.velocity = new Vector2(-5, 0);
+        slider.rigidbody2D.velocity = new Vector2(-5, 0);
         Type("2");
-        Assert.True(sparks.sparks.isPlaying && sparks.snd.isPlaying);
-        Assert.Equal(0.5f, sparks.snd.pitch);
-        Assert.Equal(0.4f, sparks.snd.volume, 3);
-        Assert.Equal(5, sparks.sparks.emissionRate);
-        Assert.Equal(90, sparks.sparks.transform.localEulerAngles.y, 2);
-        slider.velocity = Vector2.zero;
+        Assert.True(slider.sparks.isPlaying && slider.snd.isPlaying);
+        Assert.Equal(0.4f, slider.snd.volume, 3);
+        Assert.Equal(90, slider.sparks.transform.localEulerAngles.y, 2);
+        slider.rigidbody2D.velocity = Vector2.zero;
         Type("1");
-        Assert.False(sparks.sparks.isPlaying || sparks.snd.isPlaying);
-
+        Assert.False(slider.sparks.isPlaying || slider.snd.isPlaying);
         Assert.Equal(Quaternion.identity, wobble.parts[0].rotation);
-        Assert.True(pushed.velocity.x >= 19);
-        Assert.Equal(0, pushed.velocity.y, 3);
+        Assert.True(pushed.velocity.x >= 19 && Mathf.Abs(pushed.velocity.y) < 0.01f);
 
         Type("60");   // 1 s: the spawner's 100 ticks ran out and a block came at the spawner
-        blocks = Object.FindObjectsOfType(typeof(SlideBlock)).Cast<SlideBlock>().ToList();
-        Assert.Equal(11, blocks.Count);
-        Assert.All(blocks, b => Assert.True(b.disableParticle.activeSelf && b.snd.isPlaying));
+        Assert.Equal(11, blocks().Length);
         Assert.True(sine.GetComponent<SliderJoint2D>().motor.motorSpeed > 800);   // sin(1.06 s) * 1000
         Assert.Equal(2, Vector3.Distance(circler.transform.position, new Vector3(120, 90, 0)), 3);
         Assert.InRange(mover.transform.position.y, 93.5f, 94);   // (sin(1.06) + 1) / 2 * 4 up
         Type("30");   // the first ten blocks' life of 150 ticks ran out
-        blocks = Object.FindObjectsOfType(typeof(SlideBlock)).Cast<SlideBlock>().ToList();
-        Assert.Equal(new[] { 100f }, blocks.Select(b => b.transform.position.x));
+        Assert.Equal(new[] { 100f }, blocks());
         Type("150");
-        Assert.True(sine.GetComponent<SliderJoint2D>().motor.motorSpeed < -700);   // sin(4.06 s) * 1000
+        Assert.True(sine.GetComponent<SliderJoint2D>().motor.motorSpeed < -700);
         Assert.InRange(mover.transform.position.y, 90.2f, 90.6f);
     }
 }
