@@ -28,7 +28,7 @@ public static class Host
     /// <summary>A new start of the program: the scripts' statics as at launch, the engine empty, one scene loaded.</summary>
     public static string Start(string scene = "load")
     {
-        foreach (var type in typeof(ConstantScript).Assembly.GetTypes().Where(t => t.TypeInitializer != null || t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any()))
+        foreach (var type in typeof(ConstantScript).Assembly.GetTypes())
         {
             foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral))
                 f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);

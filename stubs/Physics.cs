@@ -137,10 +137,11 @@ namespace UnityEngine
 
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)
         {
+            var colliders = Colliders().Where(c => InMask(c, layerMask)).ToList();
             for (var i = 0; i <= 100; i++)
             {
                 var p = Vector2.Lerp(start, end, i / 100f);
-                var hit = Colliders().FirstOrDefault(c => InMask(c, layerMask) && Overlap(new Bounds(p, Vector3.zero), c.bounds));
+                var hit = colliders.FirstOrDefault(c => Overlap(new Bounds(p, Vector3.zero), c.bounds));
                 if (hit) return new RaycastHit2D { collider = hit, point = p };
             }
             return default(RaycastHit2D);
