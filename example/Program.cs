@@ -54,6 +54,7 @@ public static class Host
             else if (w == "left" || w == "right") Input.axes["Horizontal"] = w == "left" ? -1 : 1;
             else if (w == "up" || w == "down") Input.axes["Vertical"] = w == "down" ? -1 : 1;
             else if (w == "key" && i + 1 < words.Length) Input.held.Add("key " + words[++i]);
+            else if (w == "wheel" && i + 1 < words.Length) Input.axes["Mouse ScrollWheel"] = float.Parse(words[++i]);
             else if (w == "mouse" && i + 2 < words.Length)
             {
                 Input.mousePosition = new Vector3(float.Parse(words[++i]), float.Parse(words[++i]), 0);
@@ -91,6 +92,8 @@ public static class Host
         if (ControlScript.collectedIngredients != null && ControlScript.collectedIngredients.Length > 0)
             s += " | ingredients " + string.Concat(ControlScript.collectedIngredients.Select(c => c ? "x" : "-"));
         s += $" | deaths {ConstantScript.deaths} jumps {ConstantScript.jumps}";
+        foreach (CreditsScript credits in UnityEngine.Object.FindObjectsOfType(typeof(CreditsScript)))
+            s += $" | credits at {credits.transform.position.y:0.00}";
         var pause = ControlScript.pauseObj ? ControlScript.pauseObj.GetComponent<PauseScript>() : null;
         if (ControlScript.paused && pause)
         {

@@ -11,7 +11,8 @@ namespace UnityEngine
         public Vector2 velocity;
         public float gravityScale = 1, mass = 1, drag, angularVelocity, angularDrag;
         public bool isKinematic;
-        public void AddForce(Vector2 force) => velocity += force * Time.fixedDeltaTime / mass;
+        internal Vector2 force;
+        public void AddForce(Vector2 force) => this.force += force;
     }
 
     public class Collider2D : Behaviour
@@ -150,12 +151,14 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var bodies = Engine.objects.Where(g => g && g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList();
+            var moved = new Dictionary<Rigidbody2D, Vector3>();
             foreach (var body in bodies.Where(b => !b.isKinematic))
             {
-                body.velocity += gravity * body.gravityScale * dt;
+                body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
                 body.velocity *= Mathf.Clamp01(1 - body.drag * dt);
-                body.transform.position += (Vector3) (body.velocity * dt);
+                body.transform.position += moved[body] = body.velocity * dt;
             }
+            foreach (var body in bodies) body.force = Vector2.zero;
             var colliders = Colliders();
             var solids = colliders.Where(c => !c.isTrigger).ToList();
             var nowTouching = new HashSet<(Collider2D, Collider2D)>();
@@ -168,8 +171,10 @@ namespace UnityEngine
                     if (o.attachedRigidbody == body || !Collides(c, o)) continue;
                     Bounds a = c.bounds, b = o.bounds;
                     if (!Overlap(a, b)) continue;
-                    var dx = a.center.x < b.center.x ? b.min.x - a.max.x : b.max.x - a.min.x;
-                    var dy = a.center.y < b.center.y ? b.min.y - a.max.y : b.max.y - a.min.y;
+                    // Pushed out toward where the body was before this step's move.
+                    var was = a.center - moved.GetValueOrDefault(body);
+                    var dx = was.x < b.center.x ? b.min.x - a.max.x : b.max.x - a.min.x;
+                    var dy = was.y < b.center.y ? b.min.y - a.max.y : b.max.y - a.min.y;
                     var push = Math.Abs(dx) < Math.Abs(dy) ? new Vector2(dx, 0) : new Vector2(0, dy);
                     body.transform.position += (Vector3) push;
                     var v = body.velocity;
@@ -192,7 +197,7 @@ namespace UnityEngine
                 {
                     if (o == t || o.attachedRigidbody == t.attachedRigidbody && o.attachedRigidbody != null) continue;
                     if (!t.attachedRigidbody && !o.attachedRigidbody || !Collides(t, o)) continue;
-                    if (!Overlap(t.bounds, o.bounds)) continue;
+                    if (!Overlap(t.bounds, o.bounds) || nowIn.Contains((o, t))) continue;
                     nowIn.Add((t, o));
                     var message = inTrigger.Contains((t, o)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
                     Engine.Send(t.gameObject, message, o);

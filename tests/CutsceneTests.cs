@@ -71,39 +71,26 @@ public class CutsceneTests : Game
     public void CreditsShowTheirTextScrollWithWheelAndVerticalAndLeaveForTheHub()
     {
         Start("credits");
-        Type("1");
+        var y = Height(Type("1"));
         var credits = (CreditsScript) Object.FindObjectsOfType(typeof(CreditsScript))[0];
         Assert.Equal(credits.txt.text, credits.txtMesh.text);
-        var y = credits.transform.position.y;
-        Type("60");
-        Assert.Equal(y + 4, credits.transform.position.y, 1);       // drifts up on its own
-        Type("up 60");
-        Assert.Equal(y + 24, credits.transform.position.y, 1);
+        Assert.Equal(y + 4, Height(Type("60")), 1);              // drifts up on its own
+        Assert.Equal(y + 24, Height(Type("up 60")), 1);
         Type("down 200");
-        Wheel(1, 10);
-        Assert.Equal(-30, credits.transform.position.y);            // not below -30
-        Wheel(-1, 30);
-        Assert.Equal(272, credits.transform.position.y, 0);         // the wheel up scrolls 10 a frame, with the drift
+        Assert.Equal(-30, Height(Type("wheel 1 10")));           // not below -30
+        Assert.Equal(272, Height(Type("wheel -1 30")), 0);       // the wheel up scrolls 10 a frame, with the drift
         Type("confirm 30");
         Assert.Equal(0, ConstantScript.fadeWhiteTime);
-        Type("confirm 2");
-        Assert.True(ConstantScript.fadeWhiteTime > 0);              // held for half a second
+        Assert.Contains("fade white", Type("confirm 2"));        // held for half a second
         Assert.Equal("scene hub", Type("12").Split(" |")[0]);
 
         Start("credits");
-        Wheel(-1, 56);
-        Assert.Equal(0, ConstantScript.fadeWhiteTime);
-        Wheel(-1, 1);                                               // past the end
-        Assert.True(ConstantScript.fadeWhiteTime > 0);
+        Assert.DoesNotContain("fade", Type("wheel -1 56"));
+        Assert.Contains("fade white", Type("wheel -1 1"));       // past the end
         Assert.Equal("scene hub", Type("12").Split(" |")[0]);
     }
 
-    static void Wheel(float v, int frames)
-    {
-        Input.axes["Mouse ScrollWheel"] = v;
-        Type(frames.ToString());
-        Input.axes.Clear();
-    }
+    static float Height(string status) => float.Parse(status.Split("credits at ")[1]);
 
     [Fact]
     public void HubIngredientSongPlaysItsFiveCuesInOrder()

@@ -162,7 +162,7 @@ public class HazardTests : Small
             s.spark = Scenes.SpriteChild("spark", fork.transform, Vector3.zero).gameObject;
             s.spark.AddComponent<AnimateSprite>().sprites = Scenes.Sprites(14);
             s.sparkParticles = Child<ParticleSystem>("sparks", fork.transform);
-            // The bounce collider sits 3 above the tip, more than a falling step's 2.
+            // The bounce collider sits above the tip, so the tip reaches a player first.
             var handle = Scenes.Make("handle", new Vector3(0, 1.5f, 0), fork.transform);
             handle.AddComponent<BoxCollider2D>();
             handle.AddComponent<SilverwareScript1>();
@@ -180,7 +180,11 @@ public class HazardTests : Small
         Type("30");
         Assert.True(first.transform.position.y > 5);
         Put(16, 1.15f);
-        for (var f = 0; f < 40 && !Player.dead; f++) Type("1");
+        Player.burnState = 1;                     // toasted: the fork glances off and presses it down
+        for (var f = 0; f < 40 && Player.burnState > 0; f++) Type("1");
+        Assert.Contains(", 1.15) grounded", Type("5"));
+        Put(16, 1.15f);
+        for (var f = 0; f < 100 && !Player.dead; f++) Type("1");
         Assert.InRange(ControlScript.reloadTime, 950, 1000);
         var second = Player.stabber.GetComponent<SilverwareScript>();
         Assert.Same(Player.rigidbody2D, second.GetComponent<DistanceJoint2D>().connectedBody);

@@ -15,7 +15,7 @@ public class MechanismTests : Small
         TutorialObject tutorial = null;
         Level(() =>
         {
-            Control.trainSpeed = 1;
+            Control.trainSpeed = 1.5f;
             key = Add<KeyScript>("key", 10, 30);
             key.rend = Scenes.Make("rend", Vector3.zero, key.transform).transform;
             key.particle = Child<ParticleSystem>("particle", key.transform);
@@ -47,7 +47,7 @@ public class MechanismTests : Small
         Type("60");
         Assert.Equal(new Vector3(0, 50, 1), tutorial.hint.localPosition);
         var wheel = car.GetComponentsInChildren<AnimateSprite>()[0];
-        Assert.Equal(-10, wheel.spriteSpeed);
+        Assert.Equal(-15, wheel.spriteSpeed);
 
         Put(10, 30);
         Type("5");
@@ -65,14 +65,20 @@ public class MechanismTests : Small
         Assert.Null(car.GetComponent<DistanceJoint2D>());
         Type("8");
         Assert.Equal(1, outside.color.a);
-        Assert.InRange(car.rigidbody2D.velocity.x, 8, 12);   // drifts toward 10 * speed
-        Assert.Equal(car.rigidbody2D.velocity.x - 10, wheel.spriteSpeed);
+        Assert.Equal(car.rigidbody2D.velocity.x - 15, wheel.spriteSpeed);
+        float Frame() { Type("1"); return car.rigidbody2D.velocity.x; }
+        var seen = Enumerable.Range(0, 12).Select(f => Mathf.Round(Frame())).Distinct().OrderBy(v => v);
+        Assert.Equal(new[] { 14f, 16f }, seen);               // swings around 10 * speed, a force of 100 a step
+
+        var drops = Enumerable.Range(0, 100).Select(f => -car.rigidbody2D.velocity.x + Frame()).ToList();
+        Assert.Equal(-1.5f, car.speed);                       // the car reached the track, which turned it back
+        Assert.Equal(-5, drops.Min(), 3);                     // the track pushed it once, with the car's own push back
 
         var x = track.track.localPosition.x;
         crate.transform.position = new Vector3(60, 30, 0);
         Type("2");
-        Assert.Equal(-2, crate.velocity.x, 3);
-        Assert.Equal(x - 2 * 0.01f * 1000 / 60, track.track.localPosition.x, 3);
+        Assert.Equal(-3, crate.velocity.x, 3);
+        Assert.Equal(x - 2 * 0.015f * 1000 / 60, track.track.localPosition.x, 3);
 
         Put(80, 30);
         Type("60");
