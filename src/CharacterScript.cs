@@ -1748,7 +1748,7 @@ public class CharacterScript : MonoBehaviour
         Physics2D.IgnoreLayerCollision(8, 18, butterSoaked);
         // While squashed by an open gate, the character is pushed away from the gate's centre.
         if (butterGate && butterGate.parent.GetComponent<AnimateSprite>().spriteIndex < 2)
-            if (!(rend.transform.localScale.x >= 1))
+            if (!(rend.transform.localScale.y >= 1))
                 rigidbody2D.AddForce(new Vector2(Mathf.Sign(transform.position.x - butterGate.position.x) * 10, (float)0));
         wasGrounded = grounded;
         // The ground probe is a box 1.8 wide and 0.2 tall, 1.1 to 1.3 units below the pivot. It

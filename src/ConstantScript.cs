@@ -218,10 +218,10 @@ public class ConstantScript : MonoBehaviour
             }
             else
                 fade.enabled = false;
-        // Play time counts only in gameplay scenes, and it is scaled by timeScale so that pausing
-        // stops it.
+        // Play time counts only in gameplay scenes, and deltaTime is already scaled by timeScale, so
+        // pausing stops it.
         if (Application.loadedLevelName != "menu" && Application.loadedLevelName != "splash" && Application.loadedLevelName != "load")
-            playTime += Time.timeScale * Time.deltaTime;
+            playTime += Time.deltaTime;
         if (Application.loadedLevelName != "splash")
             AudioListener.volume = Mathf.Clamp01(1 - Mathf.Max(fadeWhiteTime, fadeBlackTime) / (50 * 3.1415927f * 2)) * sfxVolume * 0.1f;
         if (Application.loadedLevelName != "splash" && Application.loadedLevelName != "load")

@@ -132,13 +132,12 @@ public class HotPipes : MonoBehaviour
             if (UnityEngine.Random.value > 0.99f || steamTime > (1.7f - temp)*100)
             {
                 var num = default(int);
-                // Range with ints excludes its max, so with more than one pipe the last one is
-                // never picked.
-                num = Mathf.RoundToInt(UnityEngine.Random.Range(0, pipes.Length - 1));
+                // Range with ints excludes its max, so any pipe can be picked.
+                num = Mathf.RoundToInt(UnityEngine.Random.Range(0, pipes.Length));
                 // Sign of a random -1 or 0 is taken to put the burst at a corner of the pipe's
                 // sprite bounds.
                 steamBurst.transform.position = new Vector3(pipes[num].transform.position.x + pipes[num].sprite.bounds.extents.x*Mathf.Sign(UnityEngine.Random.Range(-1, 1)), pipes[num].transform.position.y + pipes[num].sprite.bounds.extents.y*Mathf.Sign(UnityEngine.Random.Range(-1, 1)), steamBurst.transform.position.z);
-                steamBurst.transform.rotation = Quaternion.LookRotation(new Vector3(UnityEngine.Random.Range(-1, 1), UnityEngine.Random.Range(-1, 1), 0), Vector3.back);
+                steamBurst.transform.rotation = Quaternion.LookRotation(new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), 0), Vector3.back);
                 steamBurst.Play();
                 ((AudioSource) steamBurst.GetComponent(typeof(AudioSource))).Play();
                 ((AudioSource) steamBurst.GetComponent(typeof(AudioSource))).pitch = UnityEngine.Random.Range(1.4f, 1.5f)*Time.timeScale;

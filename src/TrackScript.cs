@@ -43,7 +43,7 @@ public class TrackScript : MonoBehaviour
 		{
 			// Push only while the body is slower than the scrolling track (10× speed, opposite
 			// sign), so it gets carried but not over-accelerated.
-			if(trig.attachedRigidbody.velocity.x > speed * (speed <= 0 ? 1 : -1) * 10)
+			if(trig.attachedRigidbody.velocity.x * (speed <= 0 ? -1 : 1) > speed * (speed <= 0 ? 1 : -1) * 10)
 				trig.attachedRigidbody.AddForce(new Vector2(-100 * speed * Time.timeScale, 0));
 			if(((TrainScript)trig.attachedRigidbody.GetComponent(typeof(TrainScript))))
 				((TrainScript)trig.attachedRigidbody.GetComponent(typeof(TrainScript))).speed = -speed;

@@ -36,12 +36,11 @@ public class WaterAffect : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Any exit from a layer 4 trigger clears the water, even if another water trigger still
-	/// overlaps.
+	/// Leaving the water trigger that pushes this body clears it; leaving another one does not.
 	/// </summary>
 	public virtual void OnTriggerExit2D(Collider2D trig)
 	{
-		if (trig.gameObject.layer == 4)
+		if (trig.gameObject.layer == 4 && trig == waterObj)
 		{
 			waterObj = null;
 		}

@@ -94,6 +94,7 @@ public class LiquidTests : Small
         ButterScript patch = null;
         ButterBlockScript melt = null, block = null;
         DebrisScript debris = null;
+        AnimateSprite gate = null;
         System.Action blocks = () =>
         {
             foreach (var b in new[] { melt = Block<ButterBlockScript>("melting block", -20, 0), block = Block<ButterBlockScript>("block", 30, 0) })
@@ -125,6 +126,10 @@ public class LiquidTests : Small
             patch.revealObj.SetActive(false);
             debris = Add<DebrisScript>("debris", 13.5f, 1.5f, 0.5f, 0.5f, 0, false);
             debris.gameObject.AddComponent<Rigidbody2D>();
+            gate = Scenes.SpriteChild("gate", null, new Vector3(-10, 2, 0)).gameObject.AddComponent<AnimateSprite>();
+            gate.sprites = Scenes.Sprites(4);
+            gate.spriteSpeed = 0;
+            Scenes.Box("gate trigger", -11, 0, -9, 4, 19, true).transform.parent = gate.transform;
         });
         Type("30");
         Assert.InRange(melt.butterPool.localScale.y, 0.4f, 0.6f);
@@ -135,6 +140,10 @@ public class LiquidTests : Small
         Put(12, 1.15f);
         Assert.Contains("butter", Type("35"));
         Assert.InRange(debris.transform.position.y, 1.5f, 2.5f);   // floats at the top of the butter
+        Put(-9.5f, 1.15f);
+        Type("10");
+        Assert.True(Player.rend.transform.localScale.y < 0.5f && gate.spriteIndex == 1);   // the gate squashes a soaked player
+        Assert.True(Player.rigidbody2D.velocity.x > 0);   // and pushes it away from its centre
         Put(17, 1.15f);
         Assert.Contains("burning3", Type("2"));
         Put(12, 1.15f);
